@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Clickkun : MonoBehaviour
+{
+
+	private UISprite uisObj;
+	
+	public Clickkun ()
+	{
+	}
+	
+	void Awake()
+	{
+		this.uisObj = base.gameObject.GetComponent<UISprite>();	
+	}
+	void Start ()
+	{
+		this.ClickkunStart ();
+	}
+	
+	public void ClickkunStart ()
+	{
+		if (this.uisObj != null) {
+		}	
+		float mrit30 = 0.5f;
+		// Invoke looks up blinkEye by name, so renaming that method breaks this call.
+		base.Invoke ("blinkEye", mrit30);
+	}
+	
+
+
+}
