@@ -26,6 +26,12 @@ public class Clickkun : MonoBehaviour
 		// Invoke looks up blinkEye by name, so renaming that method breaks this call.
 		base.Invoke ("blinkEye", mrit30);
 	}
+
+	public void blinkEye ()
+	{
+		this.uisObj.enabled = !this.uisObj.enabled;
+		this.ClickkunStart ();
+	}
 	
 
 

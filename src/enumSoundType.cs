@@ -1,0 +1,5 @@
+public enum enumSoundType
+{
+	BGM,
+	SE
+}
