@@ -14,14 +14,7 @@ public class Stg4Tests
 	}
 
 	// A run of the player saved at talk n: the next run resumes there.
-	static void ResumeAt (int iTalk)
-	{
-		Trial.New (4);
-		Trial.Wait (0.1f);
-		PlayerPrefs.SetInt ("Talk" + iTalk, iTalk);
-		Trial.Open (4);
-		Trial.Wait (0.1f);
-	}
+	static void ResumeAt (int iTalk) => Trial.ResumeAt (4, iTalk);
 
 	static void OpenFileAfterTalk (int iEnd)
 	{

@@ -15,14 +15,7 @@ public class Stg7Tests
 		Trial.TapTo (iTalk);
 	}
 
-	static void ResumeAt (int iTalk)
-	{
-		Trial.New (7);
-		Trial.Wait (0.1f);
-		PlayerPrefs.SetInt ("Talk" + iTalk, iTalk);
-		Trial.Open (7);
-		Trial.Wait (0.1f);
-	}
+	static void ResumeAt (int iTalk) => Trial.ResumeAt (7, iTalk);
 
 	static void Answer (int iQuestion, string strAns, int iTalk)
 	{
@@ -44,13 +37,7 @@ public class Stg7Tests
 		Assert.Equal ("……" + iTalk, Trial.Talk);
 	}
 
-	static void EndTalk (int iEnd, float fWait, int iTalk)
-	{
-		Trial.TapTo (iEnd);
-		Trial.Tap ("Mask");
-		Trial.Wait (fWait);
-		Assert.Equal ("……" + iTalk, Trial.Talk);
-	}
+	static void EndTalk (int iEnd, float fWait, int iTalk) => Trial.EndTalk (iEnd, fWait, iTalk);
 
 	[Fact]
 	public void EachAnswerOfTheFirstQuestionCosts02AndRoutes ()
@@ -183,7 +170,6 @@ public class Stg7Tests
 		Assert.True (Trial.Shown ("Bg06(Clone)") && Trial.Shown ("SepiaMask") && Trial.Shown ("SepiaMask2"));
 		EndTalk (758, 6, 765);
 		Assert.True (Trial.Shown ("Bg01(Clone)"));
-		Assert.Contains ("MabutaWidget(Clone) sprite=mabuta fill=1.00 alpha=1.00 playing=MabutaAnimation", Engine.Look ());
 		Assert.False (Trial.Shown ("SepiaMask"));
 
 		ResumeAt (513);

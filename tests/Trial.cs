@@ -49,4 +49,23 @@ static class Trial
 	public static float Fill (string strName) => GameObject.Find (strName).GetComponent<UISprite> ().fillAmount;
 
 	public static bool Shown (string strName) => Engine.Look ().Split ('\n').Any (l => l.Split (' ') [1] == strName);
+
+	// A run of the player saved at talk n; the next run resumes there.
+	public static void ResumeAt (int iStage, int iTalk)
+	{
+		New (iStage);
+		Wait (0.1f);
+		PlayerPrefs.SetInt ("Talk" + iTalk, iTalk);
+		Open (iStage);
+		Wait (0.1f);
+	}
+
+	// Ends the talk at its last row and waits for the next one.
+	public static void EndTalk (int iEnd, float fWait, int iTalk)
+	{
+		TapTo (iEnd);
+		Tap ("Mask");
+		Wait (fWait);
+		Assert.Equal ("……" + iTalk, Talk);
+	}
 }
