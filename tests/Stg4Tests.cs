@@ -95,6 +95,7 @@ public class Stg4Tests
 			Trial.TapTo (38);
 		}
 		Assert.Equal (0.1f, Trial.Fill ("PowerGaugeHide"), 3);
+		Assert.Equal (0f, Trial.Fill ("PowerGauge"));
 		Trial.Tap ("QuestionAns1");
 		Assert.Equal ("……499", Trial.Talk);
 		Trial.TapTo (505);
@@ -156,6 +157,12 @@ public class Stg4Tests
 		Assert.True (Trial.Shown ("SearchText"));
 		Trial.Tap ("FileButton");
 		Assert.Equal (0.5f, Trial.Fill ("PowerGauge"), 3);
+		Trial.Tap ("PersonTab");
+		Present ("Chara1");
+		Assert.Equal ("……310", Trial.Talk);
+		Trial.TapTo (324);
+		Trial.Tap ("Mask");
+		Trial.Tap ("FileButton");
 		Present ("Item8");
 		Assert.Equal ("……325", Trial.Talk);
 		Assert.False (Trial.Shown ("SearchText") || Trial.Shown ("SerchMode"));

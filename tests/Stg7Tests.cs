@@ -147,6 +147,24 @@ public class Stg7Tests
 	{
 		ResumeAt (469);
 		Present (482, "Item18", 513);
+		Answer (529, "2", 571);
+		Trial.TapTo (588);
+		Trial.Tap ("Mask");
+		Assert.Equal (0.6f, Trial.Fill ("PowerGauge"), 3);
+		Trial.Tap ("FileButton");
+		Assert.Equal (0.4f, Trial.Fill ("PowerGauge"), 3);
+		Trial.Tap ("PersonTab");
+		Trial.Tap ("Chara9icon(Clone)");
+		Trial.Tap ("PresentButton");
+		EndTalk (617, 6, 624);
+
+		ResumeAt (680);
+		Answer (682, "2", 796);
+		Present (803, "Item1", 804);
+		EndTalk (812, 6, 691);
+		ResumeAt (680);
+		Answer (682, "2", 796);
+		Present (803, "Chara10", 818);
 
 		ResumeAt (184);
 		EndTalk (214, 6, 224);
