@@ -252,23 +252,12 @@ public class Stg4Tests
 
 		ResumeAt (379);
 		Trial.Tap ("QuestionAns3");
-		Trial.TapTo (392);
-		Trial.Tap ("Mask");
-		Trial.Wait (0.1f);
-		Assert.Equal ("……397", Trial.Talk);
-		Trial.TapTo (403);
-		Trial.Tap ("Mask");
-		Trial.Wait (0.1f);
-		Assert.Equal ("……407", Trial.Talk);
+		Trial.EndTalk (392, 0.1f, 397);
+		Trial.EndTalk (403, 0.1f, 407);
 
 		ResumeAt (444);
-		Trial.TapTo (459);
-		Trial.Tap ("Mask");
-		Trial.Wait (6);
-		Trial.TapTo (461);
-		Trial.Tap ("Mask");
-		Trial.Wait (6);
-		Assert.Equal ("……470", Trial.Talk);
+		Trial.EndTalk (459, 6, 460);
+		Trial.EndTalk (461, 6, 470);
 		Assert.True (Trial.Shown ("Bg01(Clone)"));
 	}
 
@@ -316,12 +305,8 @@ public class Stg4Tests
 	{
 		ResumeAt (444);
 		PlayerPrefs.SetInt ("ClearStgNum", 6);
-		Trial.TapTo (459);
-		Trial.Tap ("Mask");
-		Trial.Wait (6);
-		Trial.TapTo (461);
-		Trial.Tap ("Mask");
-		Trial.Wait (6);
+		Trial.EndTalk (459, 6, 460);
+		Trial.EndTalk (461, 6, 470);
 		Trial.TapTo (479);
 		Trial.Tap ("Mask");
 		Assert.Equal (6, PlayerPrefs.GetInt ("ClearStgNum"));
