@@ -292,9 +292,12 @@ public abstract class StgBase : MonoBehaviour
 
 	#region file menu
 
-	// The file button.
+	// The file button; the open menu lies over it.
 	public void setFileMenu ()
 	{
+		if (bFileMenuActive) {
+			return;
+		}
 		setFileMenuOpt ();
 		StartCoroutine ("scFileMask", 0.5f);
 	}
