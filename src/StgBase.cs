@@ -232,12 +232,8 @@ public abstract class StgBase : MonoBehaviour
 			setPresentMode ();
 			break;
 		case "Search":		// present evidence in search mode
-			bSearchMode = true;
-			GC_GameManager.goSerchMode.SetActive (true);
-			GC_GameManager.goThinkButton.GetComponent<UISprite> ().enabled = true;
-			GC_GameManager.goThinkTitleText.GetComponent<UILabel> ().enabled = true;
+			setSearchMode (true);
 			GC_GameManager.goThinkTitleText.GetComponent<UILabel> ().text = strThinkStatus;
-			GameObject.Find ("SearchText").GetComponent<UISprite> ().enabled = true;
 			setPresentMode ();
 			break;
 		case "Wrong":
@@ -405,12 +401,17 @@ public abstract class StgBase : MonoBehaviour
 		}
 
 		if (bSearchMode) {
-			bSearchMode = false;
-			GC_GameManager.goSerchMode.SetActive (false);
-			GC_GameManager.goThinkButton.GetComponent<UISprite> ().enabled = false;
-			GC_GameManager.goThinkTitleText.GetComponent<UILabel> ().enabled = false;
-			GameObject.Find ("SearchText").GetComponent<UISprite> ().enabled = false;
+			setSearchMode (false);
 		}
+	}
+
+	void setSearchMode (bool bOn)
+	{
+		bSearchMode = bOn;
+		GC_GameManager.goSerchMode.SetActive (bOn);
+		GC_GameManager.goThinkButton.GetComponent<UISprite> ().enabled = bOn;
+		GC_GameManager.goThinkTitleText.GetComponent<UILabel> ().enabled = bOn;
+		GameObject.Find ("SearchText").GetComponent<UISprite> ().enabled = bOn;
 	}
 
 	// The back button, and the close before evidence is presented.
