@@ -143,8 +143,9 @@ public abstract class StgBase : MonoBehaviour
 				listChara.Add ("Chara" + i);
 			}
 		}
-		GC_GameManager.goPowerGauge.GetComponent<UISprite> ().fillAmount = PPManager.instance.getPPPower ();
-		GC_GameManager.goPowerGaugeHide.GetComponent<UISprite> ().fillAmount = PPManager.instance.getPPPower ();
+		float fPower = PPManager.instance.getPPPower ();
+		GC_GameManager.goPowerGauge.GetComponent<UISprite> ().fillAmount = fPower;
+		GC_GameManager.goPowerGaugeHide.GetComponent<UISprite> ().fillAmount = fPower;
 	}
 
 	protected string[] getTalkRow (int iTalkNum)

@@ -59,7 +59,6 @@ namespace UnityEngine
 			components.Add(transform);
 		}
 
-		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
 		public void SetActive(bool value)
