@@ -117,10 +117,14 @@ public class Stg7:StgBase {
                                 bSecondTeiji=true;
                                 bThirdTeiji=true;
                                 bFourTeiji=true;
+                                // 513 opens once the fifth presentation is solved.
+                                bFiveTeiji=iTalkSaveLastNum>512;
                                 return;
                         }else if(iTalkSaveLastNum>260){
                                 bFirstTeiji=true;
                                 bSecondTeiji=true;
+                                // 370 opens once the third presentation is solved.
+                                bThirdTeiji=iTalkSaveLastNum>369;
                                 return;
                         }else if(iTalkSaveLastNum>158){
                                 bFirstTeiji=true;
@@ -1310,7 +1314,7 @@ public class Stg7:StgBase {
                 goSceneFadeIn.GetComponent<TweenAlpha>().duration=3;
                 yield return new WaitForSeconds(fTime);
 
-                setBottomObj("MabutaWidget");
+                setMiddleObj("MabutaWidget");
 
                 Destroy(goBgSaiban);
                 goBgSaiban=null;

@@ -157,6 +157,11 @@ public class Stg7Tests
 		Trial.Tap ("Chara9icon(Clone)");
 		Trial.Tap ("PresentButton");
 		EndTalk (617, 6, 624);
+		ResumeAt (513);
+		Answer (529, "2", 571);
+		Present (588, "Chara9", 606);
+		ResumeAt (407);
+		Present (417, "Chara9", 418);
 
 		ResumeAt (680);
 		Answer (682, "2", 796);
