@@ -3,11 +3,11 @@ using UnityEngine;
 
 public class Destory_Fade : MonoBehaviour
 {
-	public void setDestory_Fade(GameObject t)
+	public void setDestory_Fade(GameObject goTarget)
 	{
-		UnityEngine.Object.Destroy(t);
-		t = null;
-		// Destroy completes at frame end, so t's assets may not be freed yet.
+		UnityEngine.Object.Destroy(goTarget);
+		goTarget = null;
+		// Destroy completes at frame end, so goTarget's assets may not be freed yet.
 		Resources.UnloadUnusedAssets();
 	}
 }

@@ -20,10 +20,9 @@ public class EyeBlink : MonoBehaviour
 		// Rewind first so every blink replays from the first frame.
 		this.uisaObj.ResetToBeginning();
 		this.uisaObj.Play();
-		float num = UnityEngine.Random.Range(1f, 5f);
 		// Each call schedules the next one, so blinking repeats at a random one-to-five-second gap
 		// until the object is disabled or destroyed.
-		base.Invoke("blinkEye", num);
+		base.Invoke("blinkEye", UnityEngine.Random.Range(1f, 5f));
 	}
 
 	private UISpriteAnimation uisaObj;

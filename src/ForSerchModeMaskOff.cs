@@ -7,6 +7,6 @@ public class ForSerchModeMaskOff : MonoBehaviour
 		// Turning the collider off stops the mask catching clicks; a missing "Mask" object throws
 		// here.
 		GameObject.Find("Mask").GetComponent<BoxCollider>().enabled = false;
-		GameObject.Find("Mask").GetComponent<UISprite>().depth = 0x40;
+		GameObject.Find("Mask").GetComponent<UISprite>().depth = 64;
 	}
 }

@@ -22,9 +22,8 @@ public class Clickkun : MonoBehaviour
 	{
 		if (this.uisObj != null) {
 		}	
-		float mrit30 = 0.5f;
 		// Invoke looks up blinkEye by name, so renaming that method breaks this call.
-		base.Invoke ("blinkEye", mrit30);
+		base.Invoke ("blinkEye", 0.5f);
 	}
 
 	public void blinkEye ()

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class Mabuta : MonoBehaviour
 {
-	Animation As;
+	Animation animObj;
 	void Start () {		
 		// Needs an Animation on this object with a clip named MabutaAnimation.
-		As = GetComponent <Animation>();
-		As.Play("MabutaAnimation");
+		animObj = GetComponent <Animation>();
+		animObj.Play("MabutaAnimation");
 		}
 }
