@@ -231,7 +231,7 @@ public class Stg4 : StgBase
 			strItemNumReplace = strItemName.Replace ("Item", string.Empty);
 			// The number is parsed from the name, so "Item7" saves key "7" with value 7. A name
 			// whose remainder is not an integer makes int.Parse throw.
-			PPManager.instance.setPPHaveItem (strItemNumReplace.ToString (), int.Parse (strItemNumReplace));
+			PPManager.instance.setPPHaveItem (strItemNumReplace, int.Parse (strItemNumReplace));
 			strItemNumReplace = null;
 
 			// グレースクリーン
@@ -334,8 +334,8 @@ public class Stg4 : StgBase
 		
 		if (goCharaBoxSelect != null) {
 			goCharaBoxSelect.GetComponent<UISprite> ().enabled = false;	
-			GameObject goChara = GameObject.Find (strCharaSelectNum + "icon(Clone)");
-			goChara.GetComponent<BoxCollider> ().enabled = true;	
+			GameObject goCharaIcon = GameObject.Find (strCharaSelectNum + "icon(Clone)");
+			goCharaIcon.GetComponent<BoxCollider> ().enabled = true;	
 		}
 
 		iClickCount = 1;
@@ -517,7 +517,7 @@ public class Stg4 : StgBase
 
 		GC_GameManager.C_TalkObj.goParrent.SetActive (false);
 
-		switch (strArrArg [0].ToString ()) {
+		switch (strArrArg [0]) {
             case "246":		// Stage4ギミック49-3雪降る法廷（スライド演出
                 // After a resume goBgSaiban may not be assigned, so it is looked up by its clone
                 // name. scFadePackToTalk dereferences it.
@@ -635,7 +635,7 @@ public class Stg4 : StgBase
 		Destroy (goQuestionMenu);
 		goQuestionMenu = null;
 
-		switch (strArrArg [0].ToString ()) {		//switch内はstrArgをtalkNumに変換する
+		switch (strArrArg [0]) {		//switch内はstrArgをtalkNumに変換する
 		case "1":
 			// Each question is matched by its exact label text from setQuestionMenuOption. Editing
 			// a string in one method without the other silently drops the answer. This includes
@@ -725,8 +725,7 @@ public class Stg4 : StgBase
 			float temp = GC_GameManager.goPowerGaugeHide.GetComponent<UISprite> ().fillAmount;
 			// Stores the hidden gauge rounded to two decimals, so 0.6999999 is saved as 0.7. Flags
 			// other than "1" save nothing.
-			System.Double roundTempDouble = Math.Round(temp, 2);
-			temp = (float)roundTempDouble;
+			temp = (float)Math.Round(temp, 2);
 			
 			PPManager.instance.setPPPower (temp);
 			

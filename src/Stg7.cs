@@ -222,7 +222,7 @@ public class Stg7:StgBase {
                         // Item names must be "Item" followed by digits. "Item10" becomes "10" and
                         // is saved as 10; any other form makes int.Parse throw.
                         strItemNumReplace=strItemName.Replace("Item",string.Empty);
-                        PPManager.instance.setPPHaveItem(strItemNumReplace.ToString(),int.Parse(strItemNumReplace));
+                        PPManager.instance.setPPHaveItem(strItemNumReplace,int.Parse(strItemNumReplace));
                         strItemNumReplace=null;
                         setGrayScreen();
                         startGrayScreen();
@@ -302,8 +302,8 @@ public class Stg7:StgBase {
 
                 // The gray overlay is removed only when no file menu is open, so the menu keeps
                 // its backdrop.
-                GameObject goTmp=GameObject.Find("File(Clone)");
-                if(goTmp==null){
+                GameObject goFileMenu=GameObject.Find("File(Clone)");
+                if(goFileMenu==null){
                         MyMethod.setDestroyTag("GrayScreen");
                 }
 
@@ -311,14 +311,14 @@ public class Stg7:StgBase {
                         goItemBoxSelect.GetComponent<UISprite>().enabled=false;
                         // The icon name is built from strItemSelectNum, so this has to happen
                         // before that field is cleared below.
-                        GameObject goTmp2=GameObject.Find(strItemSelectNum+"icon(Clone)");
-                        goTmp2.GetComponent<BoxCollider>().enabled=true;
+                        GameObject goIcon=GameObject.Find(strItemSelectNum+"icon(Clone)");
+                        goIcon.GetComponent<BoxCollider>().enabled=true;
                 }
 
                 if(goCharaBoxSelect!=null){
                         goCharaBoxSelect.GetComponent<UISprite>().enabled=false;
-                        GameObject goTmp3=GameObject.Find(strCharaSelectNum+"icon(Clone)");
-                        goTmp3.GetComponent<BoxCollider>().enabled=true;
+                        GameObject goCharaIcon=GameObject.Find(strCharaSelectNum+"icon(Clone)");
+                        goCharaIcon.GetComponent<BoxCollider>().enabled=true;
                 }
 
                 // Resets the click counter so the next icon tap starts a new selection.
@@ -335,8 +335,7 @@ public class Stg7:StgBase {
         }
 
         protected override void setPlace(){
-                int iTmp=iNowBg;
-                switch(iTmp){
+                switch(iNowBg){
                         case 12:
                                 setBottomObj("Bg_still/Bg12",ref goBgSaiban);
                                 goBgSaiban.transform.FindChild("bg_saiban1").GetComponent<UISprite>().enabled=true;
@@ -353,11 +352,9 @@ public class Stg7:StgBase {
         /// and 12 into "Bg_still/Bg12". The parameter hides the field of the same name.
         /// </summary>
         protected override void setPlace(int iNowBg){
-                string strTmp="Bg_still/Bg"+iNowBg.ToString("00");
-                setBottomObj(strTmp,ref goBgSaiban);
-                int iTmp=iNowBg;
+                setBottomObj("Bg_still/Bg"+iNowBg.ToString("00"),ref goBgSaiban);
 
-                switch(iTmp){
+                switch(iNowBg){
                         case 12:
                                 // Past talk 53 the second trial layer is shown, matching what
                                 // scFadePackToTalk enables before it continues at 54.
@@ -690,7 +687,7 @@ public class Stg7:StgBase {
                 Destroy(goQuestionMenu);
                 goQuestionMenu=null;
 
-                switch (strArrArg[0].ToString()) {
+                switch (strArrArg[0]) {
                         case "1":
 
                                 if(strQuestionName=="-ハートの女王が白ウサギに-"){
@@ -784,16 +781,12 @@ public class Stg7:StgBase {
                         case "1":
                                 PPManager.instance.setPPTalk(iTalkNum);
 
-                                float fTmp;
                                 // Power is saved from the hidden gauge, not from the visible one.
-                                fTmp=GC_GameManager.goPowerGaugeHide.GetComponent<UISprite>().fillAmount;
+                                float fTmp=GC_GameManager.goPowerGaugeHide.GetComponent<UISprite>().fillAmount;
 
-                                float f =fTmp;
-                                double b = f;
                                 // Rounded to two places through double because System.Math.Round
                                 // takes double here. For example, 0.5999999 is saved as 0.6.
-                                double d = System.Math.Round(b,2);
-                                fTmp = (float)d;
+                                fTmp = (float)System.Math.Round(fTmp,2);
                                 PPManager.instance.setPPPower(fTmp);
 
 
