@@ -214,7 +214,7 @@ public class Stg4 : StgBase
 		setItemText (strItemName);
 		
 		// アイテムをシークレットボックスにセット
-		if (listItem.Count < 24) {
+		if (listItem.Count < MAX_FILE_BOX) {
 			// アイテムをイナイに表示
 			GC_ItemManager.setZmItem (strItemName);
 
@@ -992,7 +992,7 @@ public class Stg4 : StgBase
 		}
 		
 		// 最後にストーリーが空だったら（エピローグ・フェード中）は通常の再開はさせない
-		if (strStgLoadText [iTalkSaveLastNum, 6] == string.Empty || strStgLoadText [iTalkSaveLastNum, 6] == null || strStgLoadText [iTalkSaveLastNum, 6] == "StgEnd") {
+		if (strStgLoadText [iTalkSaveLastNum, COL_TEXT] == string.Empty || strStgLoadText [iTalkSaveLastNum, COL_TEXT] == null || strStgLoadText [iTalkSaveLastNum, COL_TEXT] == "StgEnd") {
 			// A blank, null or "StgEnd" line at the resume point returns without replaying a talk.
 			// The gray buttons and mask collider below are then never set by this method.
 			return;

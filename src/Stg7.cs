@@ -209,7 +209,7 @@ public class Stg7:StgBase {
 
                 setItemText(strItemName);
 
-                if(listItem.Count<24){
+                if(listItem.Count<MAX_FILE_BOX){
                         GC_ItemManager.setZmItem(strItemName);
                         bZmItemSelect=true;
                         GC_GameManager.goBatuButton.SetActive(true);
@@ -1365,7 +1365,7 @@ public class Stg7:StgBase {
                 }
 
                 // A row whose seventh column is empty, null or "StgEnd" is not replayed.
-                if((strStgLoadText[iTalkSaveLastNum,6]==string.Empty||strStgLoadText[iTalkSaveLastNum,6]==null||strStgLoadText[iTalkSaveLastNum,6]=="StgEnd")){
+                if((strStgLoadText[iTalkSaveLastNum,COL_TEXT]==string.Empty||strStgLoadText[iTalkSaveLastNum,COL_TEXT]==null||strStgLoadText[iTalkSaveLastNum,COL_TEXT]=="StgEnd")){
                         return;
                 }
 

@@ -21,7 +21,7 @@ public abstract class StgBase : MonoBehaviour
 	protected const int COL_GET = 4;		// item or person granted when the row shows
 	protected const int COL_GAMEOVER = 5;	// game-over code handed to setGameOver at the row's tap
 	protected const int COL_TEXT = 6;
-	const int MAX_FILE_BOX = 24;
+	protected const int MAX_FILE_BOX = 24;
 
 	protected string[,] strStgLoadText;
 	protected int iFirstStartFlg;
